@@ -232,10 +232,8 @@ public class CarController : MonoBehaviour
 			else
 			{
 				this.isBraked = false;
-				// The fixed +300 is added whatever the input. With torqueApplied 550 that gives
-				// 850 forward, 300 with no input and -250 in reverse.
-				this.WheelRL.motorTorque = (((this.torqueApplied * this.accelrator) + 300));
-				this.WheelRR.motorTorque = (((this.torqueApplied * this.accelrator) + 300));
+				this.WheelRL.motorTorque = this.torqueApplied * this.accelrator;
+				this.WheelRR.motorTorque = this.torqueApplied * this.accelrator;
 				this.WheelFL.brakeTorque = 0;
 				this.WheelFR.brakeTorque = 0;
 				this.SetSlip(this.myForwardFriction, this.mySidewayFriction);
@@ -337,8 +335,8 @@ public class CarController : MonoBehaviour
 		// rpm at a 0.02 s frame gives 7.2 degrees.
 		this.WheelTransformFR.Rotate(((WheelFR.rpm / 60 * 360 * Time.deltaTime)), 0, 0);
 		this.WheelTransformFL.Rotate(((WheelFL.rpm / 60 * 360 * Time.deltaTime)), 0, 0);
-		this.WheelTransformRR.Rotate(((WheelFR.rpm / 60 * 360 * Time.deltaTime)), 0, 0);
-		this.WheelTransformRL.Rotate(((WheelFL.rpm / 60 * 360 * Time.deltaTime)), 0, 0);
+		this.WheelTransformRR.Rotate(((WheelRR.rpm / 60 * 360 * Time.deltaTime)), 0, 0);
+		this.WheelTransformRL.Rotate(((WheelRL.rpm / 60 * 360 * Time.deltaTime)), 0, 0);
 		// Yaw is the steer angle minus the mesh's current z angle. The left mesh gets an extra 180
 		// degrees of yaw and the right one does not.
 		float frontLeftYaw = ((((this.WheelFL.steerAngle - this.WheelTransformFL.localEulerAngles.z) + 180)));
@@ -363,8 +361,8 @@ public class CarController : MonoBehaviour
 
 	/// <summary>
 	/// Places the visible wheel mesh from a downward ray of length radius + suspensionDistance. On
-	/// a hit, the wheel centre sits one radius above the hit point. With no hit, it is placed one
-	/// radius below the collider's origin.
+	/// a hit, the wheel centre sits one radius above the hit point. With no hit, it hangs at full
+	/// suspension travel, suspensionDistance below the collider's origin.
 	/// </summary>
 	public virtual void SuspenssionOfTyre(Transform WheelTR, WheelCollider Wheel)
 	{
@@ -376,7 +374,7 @@ public class CarController : MonoBehaviour
 		}
 		else
 		{
-			wheelPosition = (Vector3)(Wheel.transform.position - (Wheel.transform.up * Wheel.radius));
+			wheelPosition = (Vector3)(Wheel.transform.position - (Wheel.transform.up * Wheel.suspensionDistance));
 		}
 		WheelTR.position = wheelPosition;
 	}
