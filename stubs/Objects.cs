@@ -21,17 +21,12 @@ namespace UnityEngine
 			{
 				if (!(component is Transform))
 				{
-					Component clone = (Component)component.Copy();
+					Component clone = (Component)component.MemberwiseClone();
 					clone.gameObject = copy;
 					copy.components.Add(clone);
 				}
 			}
 			return copy;
-		}
-
-		internal object Copy()
-		{
-			return this.MemberwiseClone();
 		}
 	}
 
