@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -77,6 +79,18 @@ public static class BusScene
 		car.boy.AddComponent<PersonAnimation>();
 		car.girl.AddComponent<PersonAnimation>();
 		car.girl1.AddComponent<PersonAnimation>();
+	}
+
+	/// <summary>The passengers that stops have spawned: every PersonAnimation but the prefabs'.</summary>
+	public static List<PersonAnimation> Passengers()
+	{
+		return Engine.objects.Where(o => o != car.boy && o != car.girl && o != car.girl1).Select(o => o.GetComponent<PersonAnimation>()).Where(p => p != null).ToList();
+	}
+
+	/// <summary>The names of the level buttons whose lock is still shown.</summary>
+	public static string[] LockedLevels()
+	{
+		return Engine.objects.Where(o => o.name == "locked" && o.activeSelf).Select(o => o.transform.parent.name).ToArray();
 	}
 
 	static GameObject Part(string name, GameObject parent, float x, float y, float z)

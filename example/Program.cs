@@ -82,10 +82,10 @@ public static class Program
 		{
 			Console.WriteLine("  " + label.name + ": " + label.GetComponent<Text>().text?.Replace("\n", " "));
 		}
-		Console.WriteLine("locked: " + string.Join(" ", Engine.objects.Where(o => o.name == "locked" && o.activeSelf).Select(o => o.transform.parent.name)));
+		Console.WriteLine("locked: " + string.Join(" ", BusScene.LockedLevels()));
 		Console.WriteLine("bus: " + car.transform.position + " speed " + car.currentSpeed);
 		Console.WriteLine("stands: " + Active(car.busStand1, car.busStand2, car.busStand3));
-		Console.WriteLine("passengers: " + string.Join(" ", Engine.objects.Where(o => o.GetComponent<PersonAnimation>() != null && o != car.boy && o != car.girl && o != car.girl1).Select(o => o.transform.position)));
+		Console.WriteLine("passengers: " + string.Join(" ", BusScene.Passengers().Select(p => p.transform.position)));
 		Console.WriteLine("PlayerCoins " + PlayerPrefs.GetInt("PlayerCoins") + ", levelsCompleted " + PlayerPrefs.GetInt("levelsCompleted"));
 	}
 

@@ -28,7 +28,7 @@ public class JobTests
 		car.selectStage();
 		Assert.True(car.start_select_Panel.activeInHierarchy);
 		Assert.False(car.start_play_Panel.activeSelf || car.BusSelection.activeSelf || car.BusSelectionCamera.activeSelf);
-		Assert.Equal(new[] { "4", "5", "6", "7", "8", "9", "10" }, Scene.Locked());
+		Assert.Equal(new[] { "4", "5", "6", "7", "8", "9", "10" }, BusScene.LockedLevels());
 	}
 
 	[Fact]
@@ -167,7 +167,7 @@ public class JobTests
 		Scene.StopAt(car, car.busStand1);
 		Assert.True(car.busCamera3.activeSelf && !car.gamePanel.activeSelf && !car.isTimerRunning);
 		Assert.InRange(car.totalPassengersPicked, 2, 4);
-		Assert.Equal(car.totalPassengersPicked, Scene.Passengers(car).Count);
+		Assert.Equal(car.totalPassengersPicked, BusScene.Passengers().Count);
 		Assert.Equal("Passengers Picked : " + car.totalPassengersPicked + "/2", Scene.Label(car.pickedText));
 		Assert.False(car.busStand1.activeSelf);
 		Assert.True(car.busStand2.activeSelf && car.busStand3.activeSelf);

@@ -119,9 +119,9 @@ public class RuleTests
 		CarController car = Scene.Playing("1");
 		foreach (GameObject stand in new[] { car.busStand1, car.busStand2 })
 		{
-			int walked = Scene.Passengers(car).Count;
+			int walked = BusScene.Passengers().Count;
 			Scene.StopAt(car, stand);
-			PersonAnimation[] spawned = Scene.Passengers(car).Skip(walked).ToArray();
+			PersonAnimation[] spawned = BusScene.Passengers().Skip(walked).ToArray();
 			Assert.InRange(spawned.Length, 2, 4);
 			Assert.All(spawned, p => Assert.True((p.destination - p.transform.position).magnitude > 1));
 			Engine.Run(10);

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -45,15 +43,5 @@ static class Scene
 		car.transform.position = stand.transform.position;
 		car.rb.velocity = Vector3.zero;
 		Engine.Step();
-	}
-
-	public static List<PersonAnimation> Passengers(CarController car)
-	{
-		return Engine.objects.Where(o => o != car.boy && o != car.girl && o != car.girl1).Select(o => o.GetComponent<PersonAnimation>()).Where(p => p != null).ToList();
-	}
-
-	public static string[] Locked()
-	{
-		return Engine.objects.Where(o => o.name == "locked" && o.activeSelf).Select(o => o.transform.parent.name).ToArray();
 	}
 }
