@@ -518,6 +518,7 @@ public class CarController : MonoBehaviour
 	public virtual void gameOver(bool win)
 	{
 		this.Free();
+		this.pauseTime();
 		Text gameOverLabel = ((Text)this.gameOverText.GetComponent(typeof(Text)));
 		if (win)
 		{
@@ -562,10 +563,7 @@ public class CarController : MonoBehaviour
 			{
 				PlayerPrefs.SetInt("PlayerCoins", ((PlayerPrefs.GetInt("PlayerCoins") + 6000)));
 			}
-			// stageNumber moves on to the next stage here, and loadNextLevel relies on that to
-			// start the following stage.
 			int completedStage = this.stageNumber;
-			this.stageNumber = completedStage + 1;
 			// Mathf.Max keeps the highest stage ever cleared. For example, replaying stage 3 with
 			// 5 stored leaves 5.
 			PlayerPrefs.SetInt("levelsCompleted", Mathf.Max(completedStage, PlayerPrefs.GetInt("levelsCompleted", 0)));
@@ -803,7 +801,7 @@ public class CarController : MonoBehaviour
 		for (i = 0; i < this.busStandsArray.length; i++)
 		{
 			GameObject stand = this.busStandsArray[i] as GameObject;
-			if (!((this.currentSpeed >= 10)))
+			if (!((Mathf.Abs(this.currentSpeed) >= 10)))
 			{
 				if (!((Mathf.Abs(this.transform.position.x - stand.transform.position.x) >= 4)))
 				{
@@ -973,7 +971,7 @@ public class CarController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Uses the stageNumber already advanced by gameOver(true).
+	/// Starts the stage after stageNumber, which restartWithLevel replays.
 	/// </summary>
 	public virtual void loadNextLevel()
 	{
@@ -991,7 +989,7 @@ public class CarController : MonoBehaviour
 		Text droppedLabel = ((Text)this.droppedText.GetComponent(typeof(Text)));
 		pickedLabel.text = "Passengers Picked : " + this.totalPassengersPicked + "/" + (this.stageNumber * 2);
 		droppedLabel.text = "Passengers Dropped: " + this.totalPassengersDropped + "/" + (this.stageNumber * 2);
-		this.selectTrackWithNameString(this.stageNumber.ToString());
+		this.selectTrackWithNameString((this.stageNumber + 1).ToString());
 	}
 
 	public virtual void showLoadingPanel()

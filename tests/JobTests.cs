@@ -187,7 +187,12 @@ public class JobTests
 		Assert.True(car.gameoverPanel.activeSelf && car.nextLevelButton.activeSelf);
 		Assert.Equal(1000, PlayerPrefs.GetInt("PlayerCoins"));
 		Assert.Equal(1, PlayerPrefs.GetInt("levelsCompleted"));
-		Assert.Equal(2, car.stageNumber);
+		// The result stands once the time would have run out, and restart replays the stage won.
+		car.timeCount = 0.01F;
+		Engine.Step();
+		Assert.Equal("Level Compelete", Scene.Label(car.gameOverText));
+		car.restartWithLevel();
+		Assert.Equal(1, car.stageNumber);
 		car = Scene.Playing("1");
 		car.timeCount = 0.01F;
 		Engine.Step();
@@ -210,8 +215,8 @@ public class JobTests
 		Assert.Equal("Passengers Picked : 0/2", Scene.Label(car.pickedText));
 		car.stageNumber = 3;
 		car.loadNextLevel();
-		Assert.Equal(3, car.stageNumber);
-		Assert.Equal(300, car.timeCount);
+		Assert.Equal(4, car.stageNumber);
+		Assert.Equal(360, car.timeCount);
 	}
 
 	[Fact]
