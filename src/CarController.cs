@@ -1,12 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityScript;
-using UnityScript.Lang;
-using Boo;
-using Boo.Lang;
-using Boo.Lang.Runtime;
-using System.Linq;
 
 [Serializable]
 public class CarController : MonoBehaviour

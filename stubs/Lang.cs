@@ -30,12 +30,3 @@ namespace UnityScript.Lang
 		}
 	}
 }
-
-namespace Boo.Lang.Runtime
-{
-	// Boo, Boo.Lang and Boo.Lang.Runtime are named only by the game script's using lines; a
-	// namespace exists for another assembly only through a type in it.
-	internal static class Marker
-	{
-	}
-}
