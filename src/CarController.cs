@@ -193,7 +193,7 @@ public class CarController : MonoBehaviour
 		// the circumference. For example, radius 0.5 and an average rpm of 100 gives 6 * 0.5 * 60
 		// * 100 / 1000 = 18.
 		this.currentSpeed = (((((6 * this.WheelRR.radius) * 60) * (this.WheelRR.rpm + this.WheelRL.rpm) / 2) / 1000));
-		this.currentSpeed = ((float)(Mathf.Round(this.currentSpeed)));
+		this.currentSpeed = Mathf.Round(this.currentSpeed);
 		// Forward is checked first, so if forward and backward input are both held, forward wins.
 		if (this.isForward || !(UnityEngine.Input.GetAxis("Vertical") <= 0))
 		{
@@ -307,7 +307,7 @@ public class CarController : MonoBehaviour
 	{
 		if (this.isTimerRunning)
 		{
-			this.timeCount = ((float)(this.timeCount - Time.deltaTime));
+			this.timeCount = this.timeCount - Time.deltaTime;
 		}
 		// Seconds are not zero-padded, so 125 s shows as "Time 2:5".
 		int minutes = ((int)(this.timeCount / 60));
@@ -364,11 +364,11 @@ public class CarController : MonoBehaviour
 		Vector3 wheelPosition = default(Vector3);
 		if (Physics.Raycast(Wheel.transform.position, (- Wheel.transform.up), out hit, (Wheel.radius + Wheel.suspensionDistance)))
 		{
-			wheelPosition = (Vector3)(hit.point + (Wheel.transform.up * Wheel.radius));
+			wheelPosition = hit.point + (Wheel.transform.up * Wheel.radius);
 		}
 		else
 		{
-			wheelPosition = (Vector3)(Wheel.transform.position - (Wheel.transform.up * Wheel.suspensionDistance));
+			wheelPosition = Wheel.transform.position - (Wheel.transform.up * Wheel.suspensionDistance);
 		}
 		WheelTR.position = wheelPosition;
 	}
@@ -392,7 +392,7 @@ public class CarController : MonoBehaviour
 		{
 			i = (this.gearRatio.Length - 1);
 		}
-		this.torqueApplied = ((float)(550 + i * 60));
+		this.torqueApplied = 550 + i * 60;
 	}
 
 	public virtual void OnGUI()
@@ -625,52 +625,52 @@ public class CarController : MonoBehaviour
 		if (name == "1")
 		{
 			this.stageNumber = 1;
-			this.timeCount = ((float)180);
+			this.timeCount = 180;
 		}
 		else if (name == "2")
 		{
 			this.stageNumber = 2;
-			this.timeCount = ((float)240);
+			this.timeCount = 240;
 		}
 		else if (name == "3")
 		{
 			this.stageNumber = 3;
-			this.timeCount = ((float)240);
+			this.timeCount = 240;
 		}
 		else if (name == "4")
 		{
 			this.stageNumber = 4;
-			this.timeCount = ((float)300);
+			this.timeCount = 300;
 		}
 		else if (name == "5")
 		{
 			this.stageNumber = 5;
-			this.timeCount = ((float)300);
+			this.timeCount = 300;
 		}
 		else if (name == "6")
 		{
 			this.stageNumber = 6;
-			this.timeCount = ((float)360);
+			this.timeCount = 360;
 		}
 		else if (name == "7")
 		{
 			this.stageNumber = 7;
-			this.timeCount = ((float)360);
+			this.timeCount = 360;
 		}
 		else if (name == "8")
 		{
 			this.stageNumber = 8;
-			this.timeCount = ((float)420);
+			this.timeCount = 420;
 		}
 		else if (name == "9")
 		{
 			this.stageNumber = 9;
-			this.timeCount = ((float)420);
+			this.timeCount = 420;
 		}
 		else if (name == "10")
 		{
 			this.stageNumber = 10;
-			this.timeCount = ((float)480);
+			this.timeCount = 480;
 		}
 		// Order matters here. play shows the game panel, then showLoadingPanel pauses the timer.
 		// Five seconds later hideLoadingPanel runs the timer, shows the objective, and hides it
@@ -694,52 +694,52 @@ public class CarController : MonoBehaviour
 		if (name == "1")
 		{
 			this.stageNumber = 1;
-			this.timeCount = ((float)180);
+			this.timeCount = 180;
 		}
 		else if (name == "2")
 		{
 			this.stageNumber = 2;
-			this.timeCount = ((float)240);
+			this.timeCount = 240;
 		}
 		else if (name == "3")
 		{
 			this.stageNumber = 3;
-			this.timeCount = ((float)300);
+			this.timeCount = 300;
 		}
 		else if (name == "4")
 		{
 			this.stageNumber = 4;
-			this.timeCount = ((float)360);
+			this.timeCount = 360;
 		}
 		else if (name == "5")
 		{
 			this.stageNumber = 5;
-			this.timeCount = ((float)360);
+			this.timeCount = 360;
 		}
 		else if (name == "6")
 		{
 			this.stageNumber = 6;
-			this.timeCount = ((float)420);
+			this.timeCount = 420;
 		}
 		else if (name == "7")
 		{
 			this.stageNumber = 7;
-			this.timeCount = ((float)420);
+			this.timeCount = 420;
 		}
 		else if (name == "8")
 		{
 			this.stageNumber = 8;
-			this.timeCount = ((float)480);
+			this.timeCount = 480;
 		}
 		else if (name == "9")
 		{
 			this.stageNumber = 9;
-			this.timeCount = ((float)480);
+			this.timeCount = 480;
 		}
 		else if (name == "10")
 		{
 			this.stageNumber = 10;
-			this.timeCount = ((float)540);
+			this.timeCount = 540;
 		}
 		this.isPick = true;
 		this.play();
@@ -835,26 +835,26 @@ public class CarController : MonoBehaviour
 			this.isPick = true;
 			// The integer overload of Random.Range excludes its upper bound, so 2 to 4 passengers
 			// are handled per stop.
-			int currentPassengersToDrop = Mathf.RoundToInt((float)UnityEngine.Random.Range(2, 5));
+			int currentPassengersToDrop = UnityEngine.Random.Range(2, 5);
 			this.totalPassengersDropped += currentPassengersToDrop;
 			int i = default(int);
 			for (i = 0; i < currentPassengersToDrop; i++)
 			{
 				// Range(1, 4) yields 1 to 3, one value for each passenger prefab.
-				int personNumber = Mathf.RoundToInt((float)UnityEngine.Random.Range(1, 4));
+				int personNumber = UnityEngine.Random.Range(1, 4);
 				if (((personNumber) == (1)))
 				{
 					// Drop-off passengers appear beside the bus (offset 0.5 on x and z) and walk
 					// to a random point within 2 units of the stand's platform.
-					this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.transform.position.x + 0.5F, this.transform.position.y, this.transform.position.z + 0.5F), Quaternion.identity));
+					this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.transform.position.x + 0.5F, this.transform.position.y, this.transform.position.z + 0.5F), Quaternion.identity));
 				}
 				else if (((personNumber) == (2)))
 				{
-					this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.transform.position.x + 0.5F, this.transform.position.y, this.transform.position.z + 0.5F), Quaternion.identity));
+					this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.transform.position.x + 0.5F, this.transform.position.y, this.transform.position.z + 0.5F), Quaternion.identity));
 				}
 				else
 				{
-					this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.girl1, new Vector3(this.transform.position.x + 0.5F, this.transform.position.y, this.transform.position.z + 0.5F), Quaternion.identity));
+					this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl1, new Vector3(this.transform.position.x + 0.5F, this.transform.position.y, this.transform.position.z + 0.5F), Quaternion.identity));
 				}
 				if (stand == this.busStand1)
 				{
@@ -873,59 +873,59 @@ public class CarController : MonoBehaviour
 		else
 		{
 			this.isPick = false;
-			int currentPassengersToPick = Mathf.RoundToInt((float)UnityEngine.Random.Range(2, 5));
+			int currentPassengersToPick = UnityEngine.Random.Range(2, 5);
 			this.totalPassengersPicked += currentPassengersToPick;
 			int i = default(int);
 			for (i = 0; i < currentPassengersToPick; i++)
 			{
 				if (stand == this.busStand1)
 				{
-					int personNumber = Mathf.RoundToInt((float)UnityEngine.Random.Range(1, 4));
+					int personNumber = UnityEngine.Random.Range(1, 4);
 					if (((personNumber) == (1)))
 					{
 						// Pickup passengers appear on the platform and walk to the bus, whichever
 						// prefab was chosen.
-						this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.busStandPlatform1.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform1.transform.position.y, this.busStandPlatform1.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
+						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.busStandPlatform1.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform1.transform.position.y, this.busStandPlatform1.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
 					else if (((personNumber) == (2)))
 					{
-						this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.busStandPlatform1.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform1.transform.position.y, this.busStandPlatform1.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
+						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.busStandPlatform1.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform1.transform.position.y, this.busStandPlatform1.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
 					else
 					{
-						this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.girl1, new Vector3(this.busStandPlatform1.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform1.transform.position.y, this.busStandPlatform1.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
+						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl1, new Vector3(this.busStandPlatform1.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform1.transform.position.y, this.busStandPlatform1.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
 				}
 				else if (stand == this.busStand2)
 				{
-					int personNumber = Mathf.RoundToInt((float)UnityEngine.Random.Range(1, 4));
+					int personNumber = UnityEngine.Random.Range(1, 4);
 					if (((personNumber) == (1)))
 					{
-						this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.busStandPlatform2.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform2.transform.position.y, this.busStandPlatform2.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
+						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.busStandPlatform2.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform2.transform.position.y, this.busStandPlatform2.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
 					else if (((personNumber) == (2)))
 					{
-						this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.busStandPlatform2.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform2.transform.position.y, this.busStandPlatform2.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
+						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.busStandPlatform2.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform2.transform.position.y, this.busStandPlatform2.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
 					else
 					{
-						this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.girl1, new Vector3(this.busStandPlatform2.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform2.transform.position.y, this.busStandPlatform2.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
+						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl1, new Vector3(this.busStandPlatform2.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform2.transform.position.y, this.busStandPlatform2.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
 				}
 				else if (stand == this.busStand3)
 				{
-					int personNumber = Mathf.RoundToInt((float)UnityEngine.Random.Range(1, 4));
+					int personNumber = UnityEngine.Random.Range(1, 4);
 					if (((personNumber) == (1)))
 					{
-						this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.busStandPlatform3.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform3.transform.position.y, this.busStandPlatform3.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
+						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.busStandPlatform3.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform3.transform.position.y, this.busStandPlatform3.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
 					else if (((personNumber) == (2)))
 					{
-						this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.busStandPlatform3.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform3.transform.position.y, this.busStandPlatform3.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
+						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.busStandPlatform3.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform3.transform.position.y, this.busStandPlatform3.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
 					else
 					{
-						this.passenger = ((GameObject)(object)UnityEngine.Object.Instantiate(this.girl1, new Vector3(this.busStandPlatform3.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform3.transform.position.y, this.busStandPlatform3.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
+						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl1, new Vector3(this.busStandPlatform3.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform3.transform.position.y, this.busStandPlatform3.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
 				}
 				this.passenger.GetComponent<PersonAnimation>().carReached(new Vector3(this.transform.position.x + 0.5F, this.transform.position.y, this.transform.position.z + 0.5F));
@@ -937,8 +937,8 @@ public class CarController : MonoBehaviour
 		droppedLabel.text = "Passengers Dropped: " + this.totalPassengersDropped + "/" + (this.stageNumber * 2);
 		// The stop scene lasts five seconds, after which driving resumes and runTime may end the
 		// level as won.
-		this.Invoke("play", ((float)5));
-		this.Invoke("runTime", ((float)5));
+		this.Invoke("play", 5);
+		this.Invoke("runTime", 5);
 	}
 
 	/// <summary>
@@ -990,7 +990,7 @@ public class CarController : MonoBehaviour
 	{
 		this.loadingPanel.SetActive(true);
 		this.pauseTime();
-		this.Invoke("hideLoadingPanel", ((float)5));
+		this.Invoke("hideLoadingPanel", 5);
 	}
 
 	public virtual void hideLoadingPanel()
@@ -998,7 +998,7 @@ public class CarController : MonoBehaviour
 		this.loadingPanel.SetActive(false);
 		this.runTime();
 		this.showObjective();
-		this.Invoke("hideObjective", ((float)3));
+		this.Invoke("hideObjective", 3);
 	}
 
 	/// <summary>
