@@ -516,7 +516,7 @@ public class CarController : MonoBehaviour
 		Text gameOverLabel = ((Text)this.gameOverText.GetComponent(typeof(Text)));
 		if (win)
 		{
-			UnityEngine.Debug.Log(System.String.Concat("Stage", this.stageNumber));
+			UnityEngine.Debug.Log("Stage" + this.stageNumber);
 			if (this.stageNumber == 1)
 			{
 				PlayerPrefs.SetInt("PlayerCoins", ((PlayerPrefs.GetInt("PlayerCoins") + 1000)));
@@ -557,10 +557,9 @@ public class CarController : MonoBehaviour
 			{
 				PlayerPrefs.SetInt("PlayerCoins", ((PlayerPrefs.GetInt("PlayerCoins") + 6000)));
 			}
-			int completedStage = this.stageNumber;
 			// Mathf.Max keeps the highest stage ever cleared. For example, replaying stage 3 with
 			// 5 stored leaves 5.
-			PlayerPrefs.SetInt("levelsCompleted", Mathf.Max(completedStage, PlayerPrefs.GetInt("levelsCompleted", 0)));
+			PlayerPrefs.SetInt("levelsCompleted", Mathf.Max(this.stageNumber, PlayerPrefs.GetInt("levelsCompleted", 0)));
 			gameOverLabel.text = "Level Compelete";
 			this.nextLevelButton.SetActive(true);
 		}
