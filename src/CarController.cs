@@ -127,7 +127,7 @@ public class CarController : MonoBehaviour
 		this.busStandsArray[this.busStandsArray.length] = this.busStand1;
 		this.busStandsArray[this.busStandsArray.length] = this.busStand2;
 		this.busStandsArray[this.busStandsArray.length] = this.busStand3;
-		this.com = new Vector3(0, (- 0.9F), 0.5F);
+		this.com = new Vector3(0, -0.9F, 0.5F);
 		this.busCamera1.SetActive(true);
 		this.isDoorClosed = true;
 		this.isBusCamera1 = true;
@@ -192,7 +192,7 @@ public class CarController : MonoBehaviour
 		// Speed comes from the average rpm of the two rear wheels, with 6 * radius standing in for
 		// the circumference. For example, radius 0.5 and an average rpm of 100 gives 6 * 0.5 * 60
 		// * 100 / 1000 = 18.
-		this.currentSpeed = (((((6 * this.WheelRR.radius) * 60) * (this.WheelRR.rpm + this.WheelRL.rpm) / 2) / 1000));
+		this.currentSpeed = 6 * this.WheelRR.radius * 60 * (this.WheelRR.rpm + this.WheelRL.rpm) / 2 / 1000;
 		this.currentSpeed = Mathf.Round(this.currentSpeed);
 		// Forward is checked first, so if forward and backward input are both held, forward wins.
 		if (this.isForward || !(UnityEngine.Input.GetAxis("Vertical") <= 0))
@@ -201,7 +201,7 @@ public class CarController : MonoBehaviour
 		}
 		else if (this.isBackward || !(UnityEngine.Input.GetAxis("Vertical") >= 0))
 		{
-			this.accelrator = (- 1);
+			this.accelrator = -1;
 		}
 		else
 		{
@@ -214,7 +214,7 @@ public class CarController : MonoBehaviour
 			// This branch handles asking for the opposite direction while still moving: reverse
 			// above +1 or forward below -1. It brakes the front wheels, drives the rear wheels the
 			// other way and drops friction to the slip values.
-			if ((!(this.currentSpeed <= 1) && this.isBackward) || (!(this.currentSpeed >= (- 1)) && this.isForward))
+			if ((!(this.currentSpeed <= 1) && this.isBackward) || (!(this.currentSpeed >= -1) && this.isForward))
 			{
 				this.isBraked = true;
 				this.WheelFL.brakeTorque = this.breakPowerFactor;
@@ -253,7 +253,7 @@ public class CarController : MonoBehaviour
 		// rb.velocity is in metres per second. Mathf.Lerp clamps its factor to 0..1, so at
 		// heighestSteerSpeedAt or above the steer angle is HighSpeedSteerAngle. For example, 35 /
 		// 70 = 0.5 gives the halfway angle.
-		float steerSpeedFactor = ((this.rb.velocity.magnitude / this.heighestSteerSpeedAt));
+		float steerSpeedFactor = this.rb.velocity.magnitude / this.heighestSteerSpeedAt;
 		float steerAngle = Mathf.Lerp(this.LowSpeedSteerAngle, this.HighSpeedSteerAngle, steerSpeedFactor);
 		float steerDirection = 0;
 		// Right is checked first, so if both directions are held, right wins and the result is
@@ -264,7 +264,7 @@ public class CarController : MonoBehaviour
 		}
 		else if (this.isLeft || !(UnityEngine.Input.GetAxis("Horizontal") >= 0))
 		{
-			steerDirection = (- 1);
+			steerDirection = -1;
 		}
 		steerAngle *= steerDirection;
 		this.WheelFR.steerAngle = steerAngle;
@@ -315,7 +315,7 @@ public class CarController : MonoBehaviour
 		Text timerLabel = ((Text)this.timerText.GetComponent(typeof(Text)));
 		timerLabel.text = "Time " + minutes.ToString() + ":" + seconds.ToString();
 		// This runs on every frame while timeCount stays at or below zero, not just once.
-		if (!((this.timeCount > 0)))
+		if (!(this.timeCount > 0))
 		{
 			this.Free();
 			this.gameOver(false);
@@ -327,17 +327,17 @@ public class CarController : MonoBehaviour
 		this.isBusStoppedOnBusStop();
 		// rpm / 60 * 360 * deltaTime is the number of degrees turned this frame. For example, 60
 		// rpm at a 0.02 s frame gives 7.2 degrees.
-		this.WheelTransformFR.Rotate(((WheelFR.rpm / 60 * 360 * Time.deltaTime)), 0, 0);
-		this.WheelTransformFL.Rotate(((WheelFL.rpm / 60 * 360 * Time.deltaTime)), 0, 0);
-		this.WheelTransformRR.Rotate(((WheelRR.rpm / 60 * 360 * Time.deltaTime)), 0, 0);
-		this.WheelTransformRL.Rotate(((WheelRL.rpm / 60 * 360 * Time.deltaTime)), 0, 0);
+		this.WheelTransformFR.Rotate(this.WheelFR.rpm / 60 * 360 * Time.deltaTime, 0, 0);
+		this.WheelTransformFL.Rotate(this.WheelFL.rpm / 60 * 360 * Time.deltaTime, 0, 0);
+		this.WheelTransformRR.Rotate(this.WheelRR.rpm / 60 * 360 * Time.deltaTime, 0, 0);
+		this.WheelTransformRL.Rotate(this.WheelRL.rpm / 60 * 360 * Time.deltaTime, 0, 0);
 		// Yaw is the steer angle minus the mesh's current z angle. The left mesh gets an extra 180
 		// degrees of yaw and the right one does not.
-		float frontLeftYaw = ((((this.WheelFL.steerAngle - this.WheelTransformFL.localEulerAngles.z) + 180)));
+		float frontLeftYaw = this.WheelFL.steerAngle - this.WheelTransformFL.localEulerAngles.z + 180;
 		Vector3 frontLeftAngles = this.WheelTransformFL.localEulerAngles;
 		frontLeftAngles.y = frontLeftYaw;
 		this.WheelTransformFL.localEulerAngles = frontLeftAngles;
-		float frontRightYaw = ((this.WheelFR.steerAngle - this.WheelTransformFR.localEulerAngles.z));
+		float frontRightYaw = this.WheelFR.steerAngle - this.WheelTransformFR.localEulerAngles.z;
 		Vector3 frontRightAngles = this.WheelTransformFR.localEulerAngles;
 		frontRightAngles.y = frontRightYaw;
 		this.WheelTransformFR.localEulerAngles = frontRightAngles;
@@ -362,7 +362,7 @@ public class CarController : MonoBehaviour
 	{
 		RaycastHit hit = default(RaycastHit);
 		Vector3 wheelPosition = default(Vector3);
-		if (Physics.Raycast(Wheel.transform.position, (- Wheel.transform.up), out hit, (Wheel.radius + Wheel.suspensionDistance)))
+		if (Physics.Raycast(Wheel.transform.position, -Wheel.transform.up, out hit, Wheel.radius + Wheel.suspensionDistance))
 		{
 			wheelPosition = hit.point + (Wheel.transform.up * Wheel.radius);
 		}
@@ -598,7 +598,7 @@ public class CarController : MonoBehaviour
 	public virtual void selectStage()
 	{
 		// Does nothing unless the SelectBus preference equals 1.
-		if (((PlayerPrefs.GetInt("SelectBus")) == 1))
+		if (PlayerPrefs.GetInt("SelectBus") == 1)
 		{
 			this.BusSelectionCamera.SetActive(false);
 			this.BusSelection.SetActive(false);
@@ -794,9 +794,9 @@ public class CarController : MonoBehaviour
 		for (i = 0; i < this.busStandsArray.length; i++)
 		{
 			GameObject stand = this.busStandsArray[i] as GameObject;
-			if (!((Mathf.Abs(this.currentSpeed) >= 10)))
+			if (!(Mathf.Abs(this.currentSpeed) >= 10))
 			{
-				if (!((Mathf.Abs(this.transform.position.x - stand.transform.position.x) >= 4)))
+				if (!(Mathf.Abs(this.transform.position.x - stand.transform.position.x) >= 4))
 				{
 					if (!(Mathf.Abs(this.transform.position.z - stand.transform.position.z) >= 4) && stand.activeInHierarchy)
 					{
@@ -841,13 +841,13 @@ public class CarController : MonoBehaviour
 			{
 				// Range(1, 4) yields 1 to 3, one value for each passenger prefab.
 				int personNumber = UnityEngine.Random.Range(1, 4);
-				if (((personNumber) == (1)))
+				if (personNumber == 1)
 				{
 					// Drop-off passengers appear beside the bus (offset 0.5 on x and z) and walk
 					// to a random point within 2 units of the stand's platform.
 					this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.transform.position.x + 0.5F, this.transform.position.y, this.transform.position.z + 0.5F), Quaternion.identity));
 				}
-				else if (((personNumber) == (2)))
+				else if (personNumber == 2)
 				{
 					this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.transform.position.x + 0.5F, this.transform.position.y, this.transform.position.z + 0.5F), Quaternion.identity));
 				}
@@ -880,13 +880,13 @@ public class CarController : MonoBehaviour
 				if (stand == this.busStand1)
 				{
 					int personNumber = UnityEngine.Random.Range(1, 4);
-					if (((personNumber) == (1)))
+					if (personNumber == 1)
 					{
 						// Pickup passengers appear on the platform and walk to the bus, whichever
 						// prefab was chosen.
 						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.busStandPlatform1.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform1.transform.position.y, this.busStandPlatform1.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
-					else if (((personNumber) == (2)))
+					else if (personNumber == 2)
 					{
 						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.busStandPlatform1.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform1.transform.position.y, this.busStandPlatform1.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
@@ -898,11 +898,11 @@ public class CarController : MonoBehaviour
 				else if (stand == this.busStand2)
 				{
 					int personNumber = UnityEngine.Random.Range(1, 4);
-					if (((personNumber) == (1)))
+					if (personNumber == 1)
 					{
 						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.busStandPlatform2.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform2.transform.position.y, this.busStandPlatform2.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
-					else if (((personNumber) == (2)))
+					else if (personNumber == 2)
 					{
 						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.busStandPlatform2.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform2.transform.position.y, this.busStandPlatform2.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
@@ -914,11 +914,11 @@ public class CarController : MonoBehaviour
 				else if (stand == this.busStand3)
 				{
 					int personNumber = UnityEngine.Random.Range(1, 4);
-					if (((personNumber) == (1)))
+					if (personNumber == 1)
 					{
 						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.boy, new Vector3(this.busStandPlatform3.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform3.transform.position.y, this.busStandPlatform3.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
-					else if (((personNumber) == (2)))
+					else if (personNumber == 2)
 					{
 						this.passenger = ((GameObject)UnityEngine.Object.Instantiate(this.girl, new Vector3(this.busStandPlatform3.transform.position.x + UnityEngine.Random.Range(0F, 2F), this.busStandPlatform3.transform.position.y, this.busStandPlatform3.transform.position.z + UnityEngine.Random.Range(0F, 2F)), Quaternion.identity));
 					}
